@@ -56,4 +56,22 @@ namespace DalteTor.Net.Interop.Manager
             ref System.Int32 warningsCount
             );
     }
+
+    class ServiceInternalDll
+    {
+        [System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "DALTETOR_SDK_SERVICE_Init")]
+        internal static extern DALTETOR_ERROR_e DALTETOR_SDK_SERVICE_Init(UInt32 appId, DALTETOR_RANGE_e range, ref SImageInfo imageInfo, string dataPath);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "DALTETOR_SDK_SERVICE_Close")]
+        internal static extern DALTETOR_ERROR_e DALTETOR_SDK_SERVICE_Close();
+
+        [System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "DALTETOR_SDK_SERVICE_Start")]
+        internal static extern DALTETOR_ERROR_e DALTETOR_SDK_SERVICE_Start();
+
+        [System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "DALTETOR_SDK_SERVICE_Stop")]
+        internal static extern DALTETOR_ERROR_e DALTETOR_SDK_SERVICE_Stop();
+
+        [System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "DALTETOR_SDK_SERVICE_Reset")]
+        internal static extern DALTETOR_ERROR_e DALTETOR_SDK_SERVICE_Reset();
+    }
 }
