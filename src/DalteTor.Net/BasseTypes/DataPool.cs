@@ -65,13 +65,13 @@ namespace DalteTor.Net.BaseTypes
         }
 
         /// <summary>
-        /// Holds the published entry of the key until <see cref="Release"/>, or returns null when there is none.
+        /// Holds the newest published entry of the key until <see cref="Release"/>, or returns null when there is none.
         /// </summary>
         public Entry Hold(TKey key)
         {
             lock (_entries)
             {
-                var entry = _entries.FirstOrDefault(e => e.Order > 0 && Equals(e.Key, key));
+                var entry = _entries.Where(e => e.Order > 0 && Equals(e.Key, key)).OrderByDescending(e => e.Order).FirstOrDefault();
                 if (entry != null)
                 {
                     entry.Holds++;

@@ -76,7 +76,7 @@ namespace DalteTor.Net.ColorImage
             colorEntry.Key = frameKey;
 
             // in case the generator has changed the streamimageinfo
-            if (colorEntry.Value == null)
+            if (colorEntry.Value == null || colorEntry.Value.Image.Length != colorImageData.Item1.Length)
             {
                 colorEntry.Value = new ColorImage(colorImageData.Item1.Length);
             }
