@@ -135,7 +135,7 @@ namespace DalteTor.Net.BaseTypes
                         IStreamer<FrameKey> streamer in _streamers)
                     {
                         streamer.HasInternalInvocations = false;
-                        if (streamer.HasInvocations)
+                        if (!streamer.HasInvocations)
                         {
                             streamer.Stream.Disable();
                         }
