@@ -11,7 +11,7 @@ namespace DalteTor.Net.AllFrames
     {
         private readonly GeneratorBase _generator;
         private readonly ThreadSafeHandlerList<AllFramesReadyEventArgs> _handler = new ThreadSafeHandlerList<AllFramesReadyEventArgs>();
-        private FrameKey _lastFrameKey = FrameKey.Invalid;
+        private FrameKey _lastFrameKey;
         private AllFramesReadyEventArgs _args;
 
         internal AllFramesStreamer(GeneratorBase generator)
@@ -45,12 +45,12 @@ namespace DalteTor.Net.AllFrames
         /// <summary>
         /// Readies the args of the newest set of frames.
         /// </summary>
-        /// <returns>True when a set other than the last one delivered is ready.</returns>
+        /// <returns>True when a set other than the last one delivered (none at first) is ready.</returns>
         public bool FetchFrame()
         {
             var colorImageStreamer = _generator.ColorImageStreamer;
             var frameKey = colorImageStreamer.MostRecentFrameKey;
-            if (frameKey.FrameNumberKey == 0 || frameKey.Equals(_lastFrameKey))
+            if (frameKey.Equals(_lastFrameKey))
             {
                 return false;
             }

@@ -16,6 +16,8 @@ namespace DalteTor.Net.ColorImage
         private readonly ColorImageStream _stream;
         private readonly ThreadSafeHandlerList<ColorImageFrameReadyEventArgs> _handler = new ThreadSafeHandlerList<ColorImageFrameReadyEventArgs>();
         private ColorImageFrameReadyEventArgs _args;
+        // the engine's image is read here, then copied into the stream's pool
+        private byte[] _image = new byte[0];
 
         internal ColorImageStreamer(IGenerator generator)
         {
@@ -59,9 +61,12 @@ namespace DalteTor.Net.ColorImage
         /// </summary>
         public void FetchFrame()
         {
-            var image = new byte[_stream.StreamImageInfo.ImageSize];
+            if (_image.Length != _stream.StreamImageInfo.ImageSize)
+            {
+                _image = new byte[_stream.StreamImageInfo.ImageSize];
+            }
             uint frameId, timestamp;
-            if (Client.GetLastImageEx(image, out frameId, out timestamp) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK)
+            if (Client.GetLastImageEx(_image, out frameId, out timestamp) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK)
             {
                 return;
             }
@@ -73,7 +78,7 @@ namespace DalteTor.Net.ColorImage
             }
             var frameKey = new FrameKey { FrameNumberKey = frameId };
             _stream.StoreColorImageData(frameKey, timestamp,
-                new Tuple<byte[], ImageWarnings>(image, new ImageWarnings(warnings.Take(warningsCount).ToList())));
+                new Tuple<byte[], ImageWarnings>(_image, new ImageWarnings(warnings.Take(warningsCount).ToList())));
             MostRecentFrameKey = frameKey;
             MostRecentTimestamp = timestamp;
             _args = ColorImageFrameReadyEventArgs.Create(_stream, frameKey, timestamp);
