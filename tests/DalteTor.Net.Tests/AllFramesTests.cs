@@ -8,7 +8,7 @@ namespace DalteTor.Net.Tests
     public class AllFramesTests
     {
         [Fact]
-        public void EachSetOpensItsColourFrameAndRemovingTheHandlerLeavesTheColourHandler()
+        public void EachSetOpensItsColourFrameAndRemovingEitherHandlerLeavesTheOther()
         {
             var sets = new BlockingCollection<byte[]>();
             System.EventHandler<AllFramesReadyEventArgs> onSet = (sender, e) =>
@@ -42,6 +42,12 @@ namespace DalteTor.Net.Tests
                 while (sets.TryTake(out _)) { }
                 frames.Next();
                 Assert.Empty(sets);
+
+                generator.AllFramesReady += onSet;
+                generator.ColorImageFrameReady -= frames.OnFrame;
+                while (sets.TryTake(out _)) { }
+                Assert.True(sets.TryTake(out image, 5000));
+                Assert.True(sets.TryTake(out image, 5000));
             }
         }
     }

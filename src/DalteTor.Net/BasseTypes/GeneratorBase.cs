@@ -59,7 +59,10 @@ namespace DalteTor.Net.BaseTypes
                 ColorImageStreamer.Handler.RemoveHandler(value);
                 using(EnterWriteLock())
                 {
-                    ColorImageStreamer.Stream.Disable();
+                    if (!ColorImageStreamer.HasInvocations)
+                    {
+                        ColorImageStreamer.Stream.Disable();
+                    }
                 }
             }
         }
