@@ -13,14 +13,16 @@ namespace DalteTor.Net.ColorImage
     {
         private const int MAX_WARNINGS = 8;
 
+        private readonly GeneratorBase _generator;
         private readonly ColorImageStream _stream;
         private readonly ThreadSafeHandlerList<ColorImageFrameReadyEventArgs> _handler = new ThreadSafeHandlerList<ColorImageFrameReadyEventArgs>();
         private ColorImageFrameReadyEventArgs _args;
         // the engine's image is read here, then copied into the stream's pool
         private byte[] _image = new byte[0];
 
-        internal ColorImageStreamer(IGenerator generator)
+        internal ColorImageStreamer(GeneratorBase generator)
         {
+            _generator = generator;
             _stream = new ColorImageStream(generator);
         }
 
@@ -65,14 +67,18 @@ namespace DalteTor.Net.ColorImage
             {
                 _image = new byte[_stream.StreamImageInfo.ImageSize];
             }
-            uint frameId, timestamp;
-            if (Client.GetLastImageEx(_image, out frameId, out timestamp) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK)
-            {
-                return;
-            }
+            // the warnings belong to the image only when the engine was at the signalled frame before and after them;
+            // when it has moved on, or its frame was fetched already, the next signal brings the newer frame
+            long signalledFrameNumber = _generator.Cache.Latest.Key;
             var warnings = new DALTETOR_WARNING_e[MAX_WARNINGS];
             int warningsCount = warnings.Length;
             if (Client.GetLatestWarnings(warnings, ref warningsCount) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK)
+            {
+                return;
+            }
+            uint frameId, timestamp;
+            if (Client.GetLastImageEx(_image, out frameId, out timestamp) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK ||
+                frameId != signalledFrameNumber || frameId == MostRecentFrameKey.FrameNumberKey)
             {
                 return;
             }
