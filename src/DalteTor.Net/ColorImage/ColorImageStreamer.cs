@@ -70,6 +70,10 @@ namespace DalteTor.Net.ColorImage
             // the warnings belong to the image only when the engine was at the signalled frame before and after them;
             // when it has moved on, or its frame was fetched already, the next signal brings the newer frame
             long signalledFrameNumber = _generator.Cache.Latest.Key;
+            if (signalledFrameNumber == MostRecentFrameKey.FrameNumberKey)
+            {
+                return;
+            }
             var warnings = new DALTETOR_WARNING_e[MAX_WARNINGS];
             int warningsCount = warnings.Length;
             if (Client.GetLatestWarnings(warnings, ref warningsCount) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK)
@@ -78,7 +82,7 @@ namespace DalteTor.Net.ColorImage
             }
             uint frameId, timestamp;
             if (Client.GetLastImageEx(_image, out frameId, out timestamp) != DALTETOR_ERROR_e.DALTETOR_ERROR_OK ||
-                frameId != signalledFrameNumber || frameId == MostRecentFrameKey.FrameNumberKey)
+                frameId != signalledFrameNumber)
             {
                 return;
             }
