@@ -309,8 +309,7 @@ namespace DalteTor.Net.BaseTypes
                     // block until one are triggered, with very short time out.
                     var res = WaitHandle.WaitAny(waitableEvents.ToArray(), 250);
 
-                    const int waitTimeout = 258; //  WAIT_TIMEOUT
-                    if (waitTimeout.Equals(res)) // timeout - wait again
+                    if (WaitHandle.WaitTimeout.Equals(res)) // timeout - wait again
                     {
                         continue;
                     }
