@@ -265,8 +265,7 @@ namespace DalteTor.Net.BaseTypes
                             if (isFrameCreated)
                             {
                                 _allFramesStreamer.Handler.Invoke(this,
-                                                                  _allFramesStreamer.FrameHelper.ResetAndReturnArgs() as
-                                                                  AllFramesReadyEventArgs);
+                                                                  _allFramesStreamer.FrameHelper.ResetAndReturnArgs());
                             }
                             _allFramesStreamer.Stream.IsSignaled = false;
                         }
@@ -365,8 +364,7 @@ namespace DalteTor.Net.BaseTypes
                         if (isFrameCreated)
                         {
                             _allFramesStreamer.Handler.Invoke(this,
-                                                              _allFramesStreamer.FrameHelper.ResetAndReturnArgs() as
-                                                              AllFramesReadyEventArgs);
+                                                              _allFramesStreamer.FrameHelper.ResetAndReturnArgs());
                         }
                         _allFramesStreamer.Stream.IsSignaled = false;
                     }
@@ -493,7 +491,7 @@ namespace DalteTor.Net.BaseTypes
                 }
                 else
                 {
-                    using (var writer = sync.UpgradeToWrite())
+                    using (sync.UpgradeToWrite())
                     {
                         InternalShutdown();
                     }
