@@ -222,17 +222,17 @@ namespace DalteTor.Net.BaseTypes
                                     }
                                 }
                             }
-                            long minFrameNumber = Int64.MaxValue;
+                            long minTimestamp = Int64.MaxValue;
                             FrameKey minFrameKey = new FrameKey { FrameNumberKey = Int64.MaxValue };
                             IFrameStateHelper<FrameKey> minFrameTimestampStreamer = null;
 
                             foreach (IStreamer<FrameKey> streamer in _streamers)
                             {
                                 IFrameStateHelper<FrameKey> frameStateHelper = streamer.FrameHelper;
-                                if (frameStateHelper.IsCandidateForInvoke(minFrameNumber,
+                                if (frameStateHelper.IsCandidateForInvoke(minTimestamp,
                                     minFrameKey))
                                 {
-                                    minFrameNumber = frameStateHelper.MostRecentTimestamp;
+                                    minTimestamp = frameStateHelper.MostRecentTimestamp;
                                     minFrameKey = frameStateHelper.MostRecentFrameKey;
                                     minFrameTimestampStreamer = frameStateHelper;
                                 }
@@ -332,17 +332,17 @@ namespace DalteTor.Net.BaseTypes
                                 streamer.Stream.NextFrameEvent.Reset();
                             }
                         }
-                        long minFrameNumber = Int64.MaxValue;
+                        long minTimestamp = Int64.MaxValue;
                         var minFrameKey = new FrameKey { FrameNumberKey = Int64.MaxValue };
                         IFrameStateHelper<FrameKey> minFrameTimestampStreamer = null;
 
                         foreach (IStreamer<FrameKey> streamer in _streamers)
                         {
                             IFrameStateHelper<FrameKey> frameStateHelper = streamer.FrameHelper;
-                            if (frameStateHelper.IsCandidateForInvoke(minFrameNumber,
+                            if (frameStateHelper.IsCandidateForInvoke(minTimestamp,
                                 minFrameKey))
                             {
-                                minFrameNumber = frameStateHelper.MostRecentTimestamp;
+                                minTimestamp = frameStateHelper.MostRecentTimestamp;
                                 minFrameKey = frameStateHelper.MostRecentFrameKey;
                                 minFrameTimestampStreamer = frameStateHelper;
                             }
