@@ -92,7 +92,7 @@ namespace DalteTor.Net.BaseTypes
         /// <remarks>
         /// Initialize creates the Dll Client. 
         /// </remarks>
-        /// <exception cref="XtrException"/>
+        /// <exception cref="GenericEngineErrorException"/>
         public void Initialize(PlatformType platformType, ImageInfo imageInfo)
         {
             (_colorImageStreamer.Stream as IImageStream).StreamImageInfo = imageInfo;
@@ -105,7 +105,7 @@ namespace DalteTor.Net.BaseTypes
         /// <remarks>
         /// Shutdown releases the Dll Client.
         /// </remarks>
-        /// <exception cref="XtrException"/>
+        /// <exception cref="GenericEngineErrorException"/>
         public void Shutdown()
         {
             RequestEngineRunning(false, StreamingPolicy.PUSH);
@@ -438,7 +438,7 @@ namespace DalteTor.Net.BaseTypes
         /// </remarks>
         /// <param name="enable">If set to <c>true</c> enable.</param>
         /// <exception cref="CameraBusyException">Is thrown when another process holds the kinect audio USB device.</exception>
-        /// <exception cref="XtrException" />
+        /// <exception cref="GenericEngineErrorException" />
         private void RequestEngineRunning(bool enable, StreamingPolicy streamingPolicy)
         {
             using (var sync = EnterUpgradeableReadLock())
@@ -581,7 +581,7 @@ namespace DalteTor.Net.BaseTypes
         /// <summary>
         /// Reacquires tracking without reinitializing the device camera 
         /// </summary>
-        /// <exception cref="XtrException"/>
+        /// <exception cref="GenericEngineErrorException"/>
         public void Reset()
         {
             using (var sync = EnterUpgradeableReadLock())
@@ -598,7 +598,7 @@ namespace DalteTor.Net.BaseTypes
         /// <summary>
         /// Applies runtime tracking after tracking has been stopped using Stop()
         /// </summary>
-        /// <exception cref="XtrException"/>
+        /// <exception cref="GenericEngineErrorException"/>
         public void Start()
         {
             RequestEngineTracking(true);
@@ -607,7 +607,7 @@ namespace DalteTor.Net.BaseTypes
         /// <summary>
         /// Temporarily suspends tracking without shutting down the device camera 
         /// </summary>
-        /// <exception cref="XtrException"/>
+        /// <exception cref="GenericEngineErrorException"/>
         public void Stop()
         {
             RequestEngineTracking(false);

@@ -24,7 +24,7 @@ namespace DalteTor.Net.ColorImage
         /// function. If the handler holds any reference to the frame after returning, the frame
         /// will <b>not</b> be valid and accessing it could cause an exception.
         /// </summary>
-        /// <returns>The opened <see cref="ColorImageFrame"/> to use with the <see cref="FrameReadyEventArgs.Stream"/>. If no <see cref="ColorImageFrame"/> is available, a null value will be returned.</returns>
+        /// <returns>The opened <see cref="ColorImageFrame"/> to use with the <see cref="FrameReadyEventArgsBase{TStream, TKey, TData}.Stream"/>. If no <see cref="ColorImageFrame"/> is available, a null value will be returned.</returns>
         /// <remarks>
         /// After returning, invalidates the frame, so all references to data and objects that
         /// belong to it are invalid. To access the frame from outside the handler method, use
